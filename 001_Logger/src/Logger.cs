@@ -1,3 +1,7 @@
+using Norderio.Web.Domain.Settings;
+using System;
+using System.IO;
+
 namespace Logger
 {
     public class Logger : ILogger
@@ -12,6 +16,14 @@ namespace Logger
 
         public void ToFile(string message) 
         {
+            if (string.IsNullOrEmpty(Config.Log.Path) || Config.Log.Days <= 0)
+                return;
+
+            DateTime now = DateTime.Now;
+            using (StreamWriter stream = new StreamWriter($"{Config.Log.Path}{CorrelationId ?? now.ToString("yyyyMMddHHmmssfff")}.txt", true))
+            {
+                stream.WriteLine($"{now.ToString("dd/MM/yyyy HH:mm:ss.fff")}: {message}");
+            }
         }
     }
 }
