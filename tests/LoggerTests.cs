@@ -26,6 +26,8 @@ namespace Tests
             return new WebLogger();
         }
 
+        const string Stamp = @"^\d\d/\d\d/\d{4} \d\d:\d\d:\d\d\.\d{3}: ";
+
         static void AssertTimeNamed(string file) => Assert.Matches(@"^\d{17}\.txt$", Path.GetFileName(file));
 
         [Fact]
@@ -38,7 +40,7 @@ namespace Tests
             var lines = File.ReadAllLines(Folder + "req-1.txt");
             Assert.Equal(2, lines.Length);
             Assert.Equal("05/03/2024 14:07:09.042: first", lines[0]);
-            Assert.Matches(@"^\d\d/\d\d/\d{4} \d\d:\d\d:\d\d\.\d{3}: second$", lines[1]);
+            Assert.Matches(Stamp + "second$", lines[1]);
         }
 
         [Fact]
@@ -109,7 +111,7 @@ namespace Tests
 
             string file = Assert.Single(Directory.GetFiles(Folder));
             AssertTimeNamed(file);
-            Assert.Matches(@"^\d\d/\d\d/\d{4} \d\d:\d\d:\d\d\.\d{3}: plain$", File.ReadAllLines(file)[0]);
+            Assert.Matches(Stamp + "plain$", File.ReadAllLines(file)[0]);
         }
     }
 }
