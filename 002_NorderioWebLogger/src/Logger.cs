@@ -27,8 +27,7 @@ namespace Norderio.Web.Logger
             if (string.IsNullOrEmpty(Config.Log.Path) || Config.Log.Days <= 0)
                 return;
 
-            DateTime datetime = new DateTime(DateTime.Now.Ticks);
-            ToFile(datetime, message);
+            ToFile(DateTime.Now, message);
         }
 
         public void ToFile(System.Exception Exception)
@@ -36,8 +35,7 @@ namespace Norderio.Web.Logger
             if (string.IsNullOrEmpty(Config.Log.Path) || Config.Log.Days <= 0)
                 return;
 
-            DateTime datetime = new DateTime(DateTime.Now.Ticks);
-            ToFile(datetime, Exception);
+            ToFile(DateTime.Now, Exception);
         }
 
         public void ToFile(DateTime DateTime, string Message)
@@ -73,9 +71,7 @@ namespace Norderio.Web.Logger
                 // to the time, e.g. "20240305140709042", so each such call gets its own file.
                 if (string.IsNullOrEmpty(communicationCode) || communicationCode.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0)
                 {
-                    DateTime time = DateTime.Now;
-                    DateTime dt = new DateTime(time.Ticks);
-                    communicationCode = dt.ToString("yyyyMMddHHmmssfff");
+                    communicationCode = DateTime.Now.ToString("yyyyMMddHHmmssfff");
                 }
 
                 if (string.IsNullOrEmpty(Config.Log.Path) || Config.Log.Days <= 0)
