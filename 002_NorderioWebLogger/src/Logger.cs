@@ -60,7 +60,7 @@ namespace Norderio.Web.Logger
         {
             try
             {
-                if (string.IsNullOrEmpty(Config.Log.Path) || Config.Log.Days.ToString() == null && int.Parse(Config.Log.Days.ToString()) == 0)
+                if (string.IsNullOrEmpty(Config.Log.Path) || Config.Log.Days == 0)
                 {
                     return;
                 }
@@ -102,7 +102,7 @@ namespace Norderio.Web.Logger
             {
                 string logFolderPath = Config.Log.Path;
                 int RequestLogDays = Config.Log.Days;
-                if (string.IsNullOrEmpty(logFolderPath) || string.IsNullOrEmpty(RequestLogDays.ToString()) || RequestLogDays == 0)
+                if (string.IsNullOrEmpty(logFolderPath) || RequestLogDays == 0)
                 {
                     return;
                 }
