@@ -30,7 +30,7 @@ namespace Norderio.Web.Logger
             ToFile(DateTime.Now, message);
         }
 
-        public void ToFile(System.Exception Exception)
+        public void ToFile(Exception Exception)
         {
             if (string.IsNullOrEmpty(Config.Log.Path) || Config.Log.Days <= 0)
                 return;
@@ -79,11 +79,11 @@ namespace Norderio.Web.Logger
 
                 // Path and name are joined without a separator, so Config.Log.Path must end with a
                 // directory separator; Append creates the file if absent.
-                using (var filestream = new FileStream($"{Config.Log.Path}{communicationCode}{".txt"}", FileMode.Append, FileAccess.Write))
+                using (var filestream = new FileStream($"{Config.Log.Path}{communicationCode}.txt", FileMode.Append, FileAccess.Write))
                 {
                     using (StreamWriter stream = new StreamWriter(filestream))
                     {
-                        stream.WriteLine($"{Message}");
+                        stream.WriteLine(Message);
                     }
                 }
 
