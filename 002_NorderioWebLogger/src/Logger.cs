@@ -110,8 +110,8 @@ namespace Norderio.Web.Logger
                 var dir = new DirectoryInfo(logFolderPath);
                 // Age is judged by creation time, so a file still being appended to is removed
                 // once it was created more than Days ago.
-                var df = dir.GetFiles().Where(f => f.CreationTime < DateTime.Now.Subtract(TimeSpan.FromDays(RequestLogDays))).ToList();
-                df.ForEach(f => f.Delete());
+                var oldFiles = dir.GetFiles().Where(f => f.CreationTime < DateTime.Now.Subtract(TimeSpan.FromDays(RequestLogDays))).ToList();
+                oldFiles.ForEach(f => f.Delete());
             }
             catch (Exception)
             {
